@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Rod gear entry; level, cost, bought and name come from IItem.
+/// </summary>
+[System.Serializable]
+public class Rod : IItem
+{
+    public Rod(int level, int cost, bool bought, string name = "")
+    {
+        this.level = level;
+        this.cost = cost;
+        this.bought = bought;
+		this.name = name;
+	}
+}
