@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ArrowController : MonoBehaviour
+{
+    public GameObject spawnArrow;
+
+    public void DeactiveSpawnArrow()
+    {
+        spawnArrow.SetActive(false);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Bobber gear entry; level, cost, bought and name come from IItem.
+/// </summary>
+[System.Serializable]
+public class Bobber : IItem
+{
+    public Bobber(int level, int cost, bool bought, string name = "")
+    {
+        this.level = level;
+        this.cost = cost;
+        this.bought = bought;
+        this.name = name;
+    }
+}
