@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -40,5 +41,88 @@ public abstract class EngineTest : IDisposable
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent);
         return go.AddComponent<UnityEngine.UI.Text>();
+    }
+}
+
+/// <summary>
+/// Each test starts the host on the menu scene and plays it as a player would.
+/// </summary>
+public abstract class SceneTest : EngineTest
+{
+    static readonly string[] prompts = { "SwipeLeft", "SwipeRight", "SwipeUp" };
+
+    protected SceneTest()
+    {
+        Host.Start(prefsPath);
+    }
+
+    protected static GameController Game => GameController.insctance;
+    protected static PlayerData Data => PlayerData.instance;
+
+    protected static bool Shown(string name) => Host.Find(name) != null;
+
+    protected static string TextOf(string name) => Host.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+
+    protected static void Click(string name) => Xunit.Assert.StartsWith("clicked", Host.Click(name));
+
+    protected static void Hold(bool down) => Host.Press("FishingButton", down);
+
+    /// <summary>Opens a mission (or free fishing) through the loading scene and closes the tutorial.</summary>
+    protected static void Play(string button = "Mission1")
+    {
+        Click(button);
+        Host.Wait(0.06f);
+        while (Shown("TutorialNext"))
+            Click("TutorialNext");
+    }
+
+    /// <summary>Casts with the slider stopped at its middle, which is always on the target.</summary>
+    protected static void Cast()
+    {
+        Click("FishingButton");
+        Host.Wait(0.5f);
+        Click("FishingButton");
+    }
+
+    protected static void WaitForBite()
+    {
+        for (int i = 0; i < 500 && !Game.isFishPeck; i++)
+            Engine.Step(Host.FrameStep);
+    }
+
+    /// <summary>The swipe that answers a prompt.</summary>
+    protected static void Swipe(string prompt)
+    {
+        if (prompt == "SwipeLeft")
+            Host.Drag(400, 300, 100, 300);
+        else if (prompt == "SwipeRight")
+            Host.Drag(100, 300, 400, 300);
+        else
+            Host.Drag(300, 100, 300, 400);
+    }
+
+    /// <summary>
+    /// Keeps the tension in its band and answers each swipe prompt with the swipe that answer
+    /// gives for it (null lets the prompt run out) until the fish is landed or lost, or until
+    /// the given condition holds.
+    /// </summary>
+    protected static void Reel(Func<string, string> answer = null, Func<bool> until = null)
+    {
+        for (int frame = 0; frame < 3000 && Game.isFishPeck && !(until?.Invoke() ?? false); frame++)
+        {
+            string prompt = prompts.FirstOrDefault(Shown);
+            if (prompt != null && Game.swipeShowNow)
+            {
+                string swipe = answer == null ? prompt : answer(prompt);
+                if (swipe != null)
+                {
+                    Swipe(swipe);
+                    continue;
+                }
+            }
+            Hold(Game.tension < 0.5f);
+            Engine.Step(Host.FrameStep);
+        }
+        Hold(false);
     }
 }
