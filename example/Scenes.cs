@@ -155,6 +155,16 @@ public static class Scenes
         GameObject water = Obj("Water", null, new Vector3(0, -1.5f, 0));
         water.layer = LayerMask.NameToLayer("Water");
         Add<BoxCollider>(water).size = new Vector3(200, 1, 200);
+        // Fish spots just above the water: a bream ahead, a roach to the right and a pike, too
+        // big for the first rod, to the left.
+        (int fish, Vector3 position)[] spots = { (2, new Vector3(0, -0.9f, 10)), (1, new Vector3(7.8f, -0.9f, 4.5f)), (5, new Vector3(-7.8f, -0.9f, 4.5f)) };
+        foreach (var (fish, position) in spots)
+        {
+            GameObject spot = Obj("FishSpot" + fish, null, position);
+            spot.layer = water.layer;
+            Add<BoxCollider>(spot).size = new Vector3(4, 0.2f, 4);
+            Add<FishSpot>(spot).fishId = fish;
+        }
 
         // The player looks down at the water ahead, which its camera's raycast marks.
         GameObject player = Obj("Player");

@@ -228,6 +228,16 @@ public class GameController : MonoBehaviour
 
     void SetFishPesk()
     {
+        // In free fishing a cast where no fish is ends here instead of biting.
+        if (isFreeFishing)
+        {
+            CheckIsCanFish();
+            if (!player.GetIsHavePosibleFish())
+            {
+                return;
+            }
+        }
+
         startBobberPosition = player.bobberTransform.position;
 
         // The starting distance is measured once at the bite; progress thresholds in Update are

@@ -239,6 +239,12 @@ public class PlayerController : MonoBehaviour {
     {
         isBobberInRod = false;
 
+        // The fish spot that the aim last hit, if any, is where a fish can bite.
+        if (hit.collider && hit.collider.GetComponent<FishSpot>())
+        {
+            AddPosibleFish(hit.collider.GetComponent<FishSpot>().fishId);
+        }
+
         if (!anchorBody)
         {
             anchorBody = AnchorOnRod.GetComponent<Rigidbody>();

@@ -29,14 +29,12 @@ public class GameTests : SceneTest
     {
         Play();
         Transform marker = Host.Find("Marker").transform;
-        Vector3 ahead = marker.position;
-        Assert.Equal(-1, ahead.y, 3);
-        Assert.InRange(ahead.z, 9, 11);
+        Assert.InRange(marker.position.z, 8, 10);
 
-        Host.Drag(100, 300, 400, 300);
-        Assert.Equal(60, Game.player.transform.eulerAngles.y, 1);
-        Assert.True(marker.position.x > 8);
-        Assert.Equal(ahead.magnitude, marker.position.magnitude, 2);
+        Host.Drag(100, 300, 1000, 300);
+        Assert.Equal(180, Game.player.transform.eulerAngles.y, 1);
+        Assert.InRange(marker.position.z, -10, -8);
+        Assert.Equal(-1, marker.position.y, 3);
     }
 
     [Fact]
