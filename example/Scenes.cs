@@ -87,6 +87,8 @@ public static class Scenes
         GameObject camera = Obj("MenuCamera");
         camera.tag = "MainCamera";
         Add<Camera>(camera);
+        // The menu camera goes round the path's default closed curve, 10 by 10 around a point 3 up.
+        Add<ZalnoRix.CameraPathAnimator>(Obj("CameraPath", null, new Vector3(0, 3, 0))).ControlledGameObject = camera;
 
         Transform canvas = UI("Canvas", null).transform;
         MenuController menu = Add<MenuController>(Obj("MenuController"));

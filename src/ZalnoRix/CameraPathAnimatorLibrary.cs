@@ -231,6 +231,11 @@ namespace ZalnoRix {
 
 		public void ShockWave(float speed, float intensity, float attenuation){
 
+			// Starts the shake that ShockUpdate draws; it runs until ShockEnableFlag is cleared.
+			ShockSpeed = speed;
+			ShockIntensity = intensity;
+			ShockIntensityRatio = attenuation;
+			ShockEnableFlag = true;
 		}	
 
 		void ShockUpdate(){
