@@ -558,8 +558,9 @@ public class GameController : MonoBehaviour
 
             if (Data.maxLevel < Data.countLevels)
             {
-                // Unlocks the level after the one just played.
-                Data.maxLevel = Data.selectedLevelId + 1;
+                // Unlocks the level after the one just played; replaying an earlier one keeps the
+                // levels opened since.
+                Data.maxLevel = Mathf.Max(Data.maxLevel, Data.selectedLevelId + 1);
             }
 
             gameMenu.ActivateNextLevelButton();

@@ -64,7 +64,7 @@ public class MenuController : MonoBehaviour
 		OnShopItemButtonClick(0);
 
         // Each completed rewarded ad adds 100 gold in memory.
-        MIBEVO_Show.IncentivizedComplited += () => { Data.gold += 100; };
+        MIBEVO_Show.IncentivizedComplited += AddAdReward;
 
         SetMissionButtonsActive();
         StartCoroutine(CheckIncentivized());
@@ -348,6 +348,17 @@ public class MenuController : MonoBehaviour
                 EarnButtons[i].gameObject.SetActive(false);
             }
         }
+    }
+
+    private void AddAdReward()
+    {
+        Data.gold += 100;
+    }
+
+    private void OnDestroy()
+    {
+        // The event is static, so the handler leaves with this menu; a reloaded menu adds its own.
+        MIBEVO_Show.IncentivizedComplited -= AddAdReward;
     }
 
     public void StartFreeFishing()

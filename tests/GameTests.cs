@@ -216,6 +216,26 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void ReplayingAnEarlierMissionKeepsTheMissionsOpenedSince()
+    {
+        Play();
+        EndCompetition(10, 1, 1, 1, 1);
+        Click("NextLevel");
+        Host.Wait(0.06f);
+        EndCompetition(10, 1, 1, 1, 1);
+        Assert.Equal(2, Data.maxLevel);
+
+        Click("Home");
+        Host.Wait(0.06f);
+        Play();
+        EndCompetition(10, 1, 1, 1, 1);
+        Assert.Equal(2, Data.maxLevel);
+        Click("Home");
+        Host.Wait(0.06f);
+        Assert.True(Host.Find("Mission3").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
     public void PauseStopsTimeAndHomeAndRestartLeaveThroughTheLoadingScene()
     {
         Play();

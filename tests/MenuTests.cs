@@ -120,4 +120,15 @@ public class MenuTests : SceneTest
         Assert.Equal(1, Data.selectedRodId);
         Assert.True(Data.rods[1].bought);
     }
+
+    [Fact]
+    public void ARewardedAdPaysOneHundredAfterAReturnFromAGame()
+    {
+        Play();
+        Click("Pause");
+        Click("Home");
+        Host.Wait(0.06f);
+        Click("Earn");
+        Assert.Equal(100, Data.gold);
+    }
 }
