@@ -68,15 +68,23 @@ public class GameTests : SceneTest
         WaitForBite();
         Assert.True(Shown("TensionSlider"));
         Assert.True(Shown("Popup5"));
-        Reel();
+        var prompts = Reel();
 
+        Assert.Equal(3, prompts.Count);
+        Assert.All(prompts.Take(2), p => Assert.Contains(p, new[] { "SwipeLeft", "SwipeRight" }));
+        Assert.Equal("SwipeUp", prompts[2]);
         Assert.True(Shown("Popup1"));
         Assert.True(Shown("FishInfoPanel"));
-        string fish = TextOf("FishName");
-        Assert.Contains(fish, new[] { "Perch", "Roach", "Bream" });
-        Assert.EndsWith(" lbs", TextOf("FishWeight"));
-        Assert.NotEqual("0", TextOf("CompetitionTableWeight1"));
-        Assert.Equal(fish + "(Clone)", Game.player.AnchorOnBobber.GetChild(1).name);
+        int id = new[] { "Perch", "Roach", "Bream" }.ToList().IndexOf(TextOf("FishName"));
+        Fish fish = FishData.instance.Fishes[id];
+        float weight = float.Parse(TextOf("FishWeight").Replace(" lbs", ""));
+        float perfect = (fish.maxWeight - fish.minWeight) / Game.slides.tryCounts;
+        Assert.InRange(weight, fish.minWeight + perfect - 0.1f * (id + 1) - 0.01f, fish.minWeight + perfect + 0.1f * (id + 1) + 0.01f);
+        Assert.Equal(weight, float.Parse(TextOf("CompetitionTableWeight1")), 0.011f);
+        Assert.Equal(fish.name + "(Clone)", Game.player.AnchorOnBobber.GetChild(1).name);
+        Host.Wait(0.04f);
+        var line = Game.player.FishingLine.positions;
+        Assert.Equal(0.2f, Vector3.Distance(line[1], line[2]), 3);
         Assert.Equal(0.5f, Time.timeScale);
         Assert.True(Shown("SlowMotionEffect"));
 
@@ -264,7 +272,10 @@ public class GameTests : SceneTest
     public void KeyBCancelsTheCastAndReelsTheBobberIn()
     {
         Play();
-        Cast();
+        Click("FishingButton");
+        Host.Wait(0.1f);
+        Click("FishingButton");
+        Assert.False(Shown("Popup6"));
         Host.Wait(1);
         Host.Key(KeyCode.B);
         Assert.False(Game.player.isFishing);
@@ -293,7 +304,7 @@ public class GameTests : SceneTest
         Transform[] islands = Host.Find<RandomizeIslands>().islands;
         Assert.Contains(islands, i => i.gameObject.activeSelf);
         Assert.Contains(islands, i => !i.gameObject.activeSelf);
-        Assert.Equal(4, islands.Select(i => Mathf.RoundToInt(i.eulerAngles.y)).Distinct().Count());
+        Assert.Equal(4, islands.Select(i => (int)i.eulerAngles.y).Distinct().Count());
         GameObject[] horses = Host.Find<RandomHorseActivate>().Objects;
         Assert.Contains(horses, h => h.activeSelf);
         Assert.Contains(horses, h => !h.activeSelf);

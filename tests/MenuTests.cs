@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -41,6 +42,12 @@ public class MenuTests : SceneTest
         Assert.False(Shown("FreeTable"));
         Assert.Equal("You", TextOf("CompetitionTableName1"));
         Assert.Equal("3:00", TextOf("TimerText"));
+
+        while (Shown("TutorialNext"))
+            Click("TutorialNext");
+        Host.Wait(26);
+        Assert.Equal("0", TextOf("CompetitionTableWeight1"));
+        Assert.All(Game.playerTableCompetition.playerFishWeightTexts.Skip(1), t => Assert.NotEqual("0", t.text));
     }
 
     [Fact]

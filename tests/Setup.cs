@@ -104,10 +104,11 @@ public abstract class SceneTest : EngineTest
     /// <summary>
     /// Keeps the tension in its band and answers each swipe prompt with the swipe that answer
     /// gives for it (null lets the prompt run out) until the fish is landed or lost, or until
-    /// the given condition holds.
+    /// the given condition holds. Returns the prompts in the order they were answered.
     /// </summary>
-    protected static void Reel(Func<string, string> answer = null, Func<bool> until = null)
+    protected static System.Collections.Generic.List<string> Reel(Func<string, string> answer = null, Func<bool> until = null)
     {
+        var answered = new System.Collections.Generic.List<string>();
         for (int frame = 0; frame < 3000 && Game.isFishPeck && !(until?.Invoke() ?? false); frame++)
         {
             string prompt = prompts.FirstOrDefault(Shown);
@@ -116,6 +117,7 @@ public abstract class SceneTest : EngineTest
                 string swipe = answer == null ? prompt : answer(prompt);
                 if (swipe != null)
                 {
+                    answered.Add(prompt);
                     Swipe(swipe);
                     continue;
                 }
@@ -124,5 +126,6 @@ public abstract class SceneTest : EngineTest
             Engine.Step(Host.FrameStep);
         }
         Hold(false);
+        return answered;
     }
 }

@@ -72,21 +72,21 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script callback by name, public or not; an exception is logged, as Unity does.</summary>
-        public static void Send(Component c, string method, params object[] args)
+        internal static void Send(Component c, string method)
         {
             Type type = c.GetType();
             if (!messages.TryGetValue((type, method), out MethodInfo m))
             {
                 for (Type t = type; t != null && m == null; t = t.BaseType)
                     m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                        null, args.Select(a => a.GetType()).ToArray(), null);
+                        null, Type.EmptyTypes, null);
                 messages[(type, method)] = m;
             }
             if (m == null)
                 return;
             try
             {
-                m.Invoke(c, args);
+                m.Invoke(c, null);
             }
             catch (TargetInvocationException e)
             {
@@ -181,8 +181,6 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, time + delay));
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         internal static void Destroy(Object obj, float delay)
         {

@@ -146,8 +146,6 @@ namespace UnityEngine
 
         /// <summary>Calls the named method after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public class Coroutine

@@ -19,9 +19,6 @@ namespace UnityEngine
             get => scale;
             set => scale = Math.Max(0, value);
         }
-
-        /// <summary>Scaled seconds since the start.</summary>
-        public static float time => (float)Engine.time;
     }
 
     public enum KeyCode

@@ -93,8 +93,6 @@ namespace UnityEngine
             return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
         }
 
-        internal Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 dir = worldPosition - position;

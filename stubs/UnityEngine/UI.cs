@@ -62,7 +62,7 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform => transform as RectTransform;
 
-        public void SetVerticesDirty() => Engine.dirtyGraphics.Add(this);
+        void SetVerticesDirty() => Engine.dirtyGraphics.Add(this);
 
         void OnEnable() => SetVerticesDirty();
 
