@@ -112,7 +112,7 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(builtIn, layerName);
     }

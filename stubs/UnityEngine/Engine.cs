@@ -56,7 +56,7 @@ namespace UnityEngine
                 return;
             foreach (Component c in go.Live.ToList())
             {
-                if (!go.activeInHierarchy || c.destroyed)
+                if (!go.activeInHierarchy)
                     return;
                 if (!c.awoken)
                 {
@@ -117,7 +117,7 @@ namespace UnityEngine
             foreach (var call in invokes.Where(i => i.at <= time + 1e-6).ToList())
             {
                 invokes.Remove(call);
-                if (!call.owner.destroyed)
+                if (!call.owner.destroyed && call.owner.gameObject.activeInHierarchy)
                     Send(call.owner, call.method);
             }
             foreach (Coroutine co in coroutines.ToList())
