@@ -84,7 +84,7 @@ public static class Host
     public static string Call(string typeAndMethod, string argument)
     {
         string[] parts = typeAndMethod.Split('.');
-        Component target = Engine.Objects.Where(o => o.activeInHierarchy)
+        Component target = Engine.Objects.Where(o => o.transform.parent == null)
             .SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == parts[0]);
         var method = target?.GetType().GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
         if (method == null)
@@ -114,10 +114,9 @@ public static class Host
             .Select(b => b.name + (b.interactable ? "" : "(locked)"))));
         foreach (GradientLeftRight zone in active.Select(o => o.GetComponent<GradientLeftRight>()).Where(z => z != null))
         {
-            var vertices = zone.GetComponent<Image>().vertices;
+            var vertices = zone.GetComponent<Image>().vertices.OrderBy(v => v.position.x).ToList();
             if (vertices.Count > 0)
-                s.AppendLine("zone " + zone.name + ": left " + vertices.OrderBy(v => v.position.x).First().color
-                    + " right " + vertices.OrderBy(v => v.position.x).Last().color);
+                s.AppendLine("zone " + zone.name + ": left " + vertices[0].color + " right " + vertices[vertices.Count - 1].color);
         }
         return s.ToString();
     }
