@@ -87,6 +87,7 @@ public class PlayerController : MonoBehaviour {
         cameraMain = Camera.main;
         cameraTransform = cameraMain.transform;
         startCamPosition = cameraTransform.localPosition;
+        startCamRotation = cameraTransform.localRotation;
         cameraParent = cameraTransform.parent;
         SelectMaxFishLevel();
     }
@@ -228,6 +229,15 @@ public class PlayerController : MonoBehaviour {
             fpsController.SetActiveControl(false);
             isFishing = true;
             anim.SetTrigger("Fishing");
+            // The bodies are fetched at the throw, so that a cancel before the launch finds them.
+            if (!anchorBody)
+            {
+                anchorBody = AnchorOnRod.GetComponent<Rigidbody>();
+            }
+            if (!bobberRigidbody)
+            {
+                bobberRigidbody = bobber.GetComponent<Rigidbody>();
+            }
             // The 0.9 s delay lets the casting animation reach its release before the bobber is
             // launched.
             Invoke("BobberShot", 0.9f);
@@ -245,14 +255,6 @@ public class PlayerController : MonoBehaviour {
             AddPosibleFish(hit.collider.GetComponent<FishSpot>().fishId);
         }
 
-        if (!anchorBody)
-        {
-            anchorBody = AnchorOnRod.GetComponent<Rigidbody>();
-        }
-        if (!bobberRigidbody)
-        {
-            bobberRigidbody = bobber.GetComponent<Rigidbody>();
-        }
         bobberRigidbody.mass = 1;
         bobberRigidbody.isKinematic = false;
         // Aims at the water marker with a fixed 30 degree launch angle; scaling by 0.9 lands the
@@ -300,6 +302,11 @@ public class PlayerController : MonoBehaviour {
         // B) do nothing until DestroyJoint clears it.
         if (isFishing && !bobberJoint)
         {
+            // A cancel with B ends the whole cast: the launch, the camera move to the bobber and
+            // the bite that it left pending do not follow.
+            CancelInvoke("BobberShot");
+            CancelInvoke("MoveCameraToFish");
+            GameController.insctance.CancelInvoke("SetFishPesk");
 
             GameController.insctance.gameMenu.SetFishingButtonText("Start");
 
@@ -320,6 +327,7 @@ public class PlayerController : MonoBehaviour {
             fpsController.SetActiveControl(true);
             isFishing = false;
             cameraTransform.SetParent(cameraParent);
+            cameraTransform.DOKill();
             cameraTransform.DOLocalMove(startCamPosition, 0.1f);
             cameraTransform.rotation = startCamRotation;
             bobberController.SetTextMesh(string.Empty);

@@ -272,6 +272,20 @@ public class GameTests : SceneTest
     public void KeyBCancelsTheCastAndReelsTheBobberIn()
     {
         Play();
+        Vector3 cameraAt = Camera.main.transform.localPosition;
+        // Before the launch: nothing is thrown, the bobber stays on the rod and the aim comes back.
+        Cast();
+        Host.Wait(0.3f);
+        NoException(() => Host.Key(KeyCode.B));
+        Assert.False(Game.player.isFishing);
+        Host.Wait(2);
+        Assert.True(Game.player.isBobberInRod);
+        Host.Wait(4.1f);
+        Assert.True(Shown("Marker"));
+        Host.Wait(5);
+        Assert.False(Game.isFishPeck);
+
+        // Before the camera moves to the bobber.
         Click("FishingButton");
         Host.Wait(0.1f);
         Click("FishingButton");
@@ -284,6 +298,20 @@ public class GameTests : SceneTest
         Host.Wait(6.1f);
         Assert.True(Game.player.isBobberInRod);
         Assert.Equal(1, Time.timeScale);
+        Assert.Same(Game.player.transform, Camera.main.transform.parent);
+
+        // While the camera moves to the bobber; past the longest bite delay no fish bites.
+        Cast();
+        Host.Wait(1.5f);
+        Host.Key(KeyCode.B);
+        Host.Wait(6.1f);
+        Assert.Equal(cameraAt, Camera.main.transform.localPosition);
+        Host.Wait(2);
+        Assert.False(Game.isFishPeck);
+
+        Cast();
+        WaitForBite();
+        Assert.True(Game.isFishPeck);
     }
 
     [Fact]

@@ -36,6 +36,23 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    /// <summary>Runs the action and fails on an exception that the engine or the host logged meanwhile.</summary>
+    protected static void NoException(Action action)
+    {
+        var logged = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(logged);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Xunit.Assert.Equal("", logged.ToString());
+    }
+
     protected static UnityEngine.UI.Text Label(string name, Transform parent)
     {
         var go = new GameObject(name, typeof(RectTransform));

@@ -32,6 +32,8 @@ namespace DG.Tweening
             return tween;
         }
 
+        internal static int Kill(UnityEngine.Object target) => running.RemoveAll(t => ReferenceEquals(t.target, target));
+
         static void Update()
         {
             foreach (Tween t in running.ToArray())
@@ -67,6 +69,9 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        /// <summary>Stops the running tweens of the target where they are; returns how many.</summary>
+        public static int DOKill(this Component target) => Tween.Kill(target);
+
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.localPosition;

@@ -182,6 +182,9 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, time + delay));
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.method == method);
+
         internal static void Destroy(Object obj, float delay)
         {
             if (!ReferenceEquals(obj, null))

@@ -146,6 +146,9 @@ namespace UnityEngine
 
         /// <summary>Calls the named method after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+
+        /// <summary>Drops the calls of the named method that Invoke left pending on this behaviour.</summary>
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public class Coroutine
