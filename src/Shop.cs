@@ -75,11 +75,11 @@ public class Shop : MonoBehaviour
     }
 
     /// <summary>
-    /// A left swipe moves to the next item (+1).
+    /// A left swipe moves to the next item (+1); a locked category has no items to page.
     /// </summary>
     public void MoveToLeft()
     {
-        if (gameObject.activeSelf)
+        if (gameObject.activeSelf && !isLockItems)
         {
             OnArrowButtonDown(1);
         }
@@ -87,7 +87,7 @@ public class Shop : MonoBehaviour
 
     public void MoveToRight()
     {
-        if (gameObject.activeSelf)
+        if (gameObject.activeSelf && !isLockItems)
         {
             OnArrowButtonDown(-1);
         }
@@ -211,7 +211,7 @@ public class Shop : MonoBehaviour
 
     public void OnHomeButtonClick()
     {
-        if (shopObjects[curItem] != null)
+        if (!isLockItems && shopObjects[curItem] != null)
         {
             shopObjects[curItem].SetActive(false);
         }

@@ -94,6 +94,14 @@ public class MenuTests : SceneTest
         Assert.Equal("Fishing Rod", TextOf("ItemName"));
         Click("Switch");
         Assert.Equal("Closed", TextOf("Cost"));
+        // A locked category pages nothing by swipe, as its disabled arrows do, and Home closes it.
+        NoException(() =>
+        {
+            Host.Drag(400, 300, 100, 300);
+            Assert.Equal("Closed", TextOf("Cost"));
+            Click("Home");
+        });
+        Assert.False(Shown("ShopPanel"));
     }
 
     [Fact]
