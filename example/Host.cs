@@ -112,9 +112,9 @@ public static class Host
         s.AppendLine("shown: " + string.Join(" ", Scenes.Panels.Where(p => p && p.activeInHierarchy).Select(p => p.name)));
         s.AppendLine("buttons: " + string.Join(" ", active.Select(o => o.GetComponent<Button>()).Where(b => b != null)
             .Select(b => b.name + (b.interactable ? "" : "(locked)"))));
-        foreach (GradientLeftRight zone in active.Select(o => o.GetComponent<GradientLeftRight>()).Where(z => z != null))
+        foreach (Image zone in active.Where(o => o.transform.parent && o.transform.parent.name == "Zones").Select(o => o.GetComponent<Image>()))
         {
-            var vertices = zone.GetComponent<Image>().vertices.OrderBy(v => v.position.x).ToList();
+            var vertices = zone.vertices.OrderBy(v => v.position.x).ToList();
             if (vertices.Count > 0)
                 s.AppendLine("zone " + zone.name + ": left " + vertices[0].color + " right " + vertices[vertices.Count - 1].color);
         }

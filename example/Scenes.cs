@@ -271,7 +271,8 @@ public static class Scenes
         {
             GameObject zone = UI("Zone" + i, slides.zoneContainer);
             Add<Image>(zone);
-            Add<GradientLeftRight>(zone);
+            if (i == 1 || i == 9)
+                Add<GradientLeftRight>(zone);
         }
         slides.slider = Add<Slider>(UI("SlidesSlider", slides.SlidesGO.transform));
         slides.cathButtonGO = AddButton("CatchButton", slides.SlidesGO.transform, slides.OnCatchButtonClick).gameObject;

@@ -354,6 +354,8 @@ public class GameTests : SceneTest
             Assert.Equal(0, vertices[0].color.a);
             Assert.Equal(((Color32)end.color).ToString(), vertices[3].color.ToString());
         }
+        // Each middle zone is drawn in its own colour, red or green.
+        Assert.All(zones[1..8], z => Assert.All(z.vertices, v => Assert.Equal(((Color32)z.color).ToString(), v.color.ToString())));
 
         Assert.False(Shown("CatchButton"));
         Host.Wait(3);
