@@ -409,8 +409,8 @@ public class GameController : MonoBehaviour
             // table has exactly 8 rows.
             for (int i = 0; i < chanceToFish.Length / ((float)8); i++)
             {
-                // Walks the cumulative chances for this level; if the row sums to less than the
-                // drawn value, fishId stays -1.
+                // Walks the cumulative chances for this level; a drawn value past the row's sum
+                // (float rounding, or a value of 1) falls to the last fish with a chance.
                 if (random < chanceToFish[curFishingLevel, i])
                 {
                     fishId = i;
@@ -419,6 +419,10 @@ public class GameController : MonoBehaviour
                 else
                 {
                     random -= chanceToFish[curFishingLevel, i];
+                    if (chanceToFish[curFishingLevel, i] > 0)
+                    {
+                        fishId = i;
+                    }
                 }
             }
         }

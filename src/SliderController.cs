@@ -212,7 +212,7 @@ public class SliderController : MonoBehaviour {
         spawnedSlidesInfoText.text = s;
         // Rises 100 units above the spawn position over its lifetime and is destroyed at the same
         // moment.
-        spawnedSlidesInfoTextTransform.DOLocalMoveY(spawnedSlidesInfoTextTransform.position.y + 100, slidesTextInfoLifeTime);
+        spawnedSlidesInfoTextTransform.DOLocalMoveY(spawnedSlidesInfoTextTransform.localPosition.y + 100, slidesTextInfoLifeTime);
         Destroy(t, slidesTextInfoLifeTime);
     }
 

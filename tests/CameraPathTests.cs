@@ -30,12 +30,31 @@ public class CameraPathTests : SceneTest
         var raised = new System.Collections.Generic.List<int>();
         Path.TimerEvent += id => raised.Add(id);
         Path.TimerPointArray[3].Flag = true;
+        Path.TimerPointArray[9].Flag = true;
+        Path.TimerPointArray[9].Time = 1;
         Host.Wait(2.9f);
         Assert.Empty(raised);
         Host.Wait(0.2f);
         Assert.Equal(new[] { 3 }, raised);
         Host.Wait(1);
         Assert.Equal(new[] { 3 }, raised);
+        // The play ends on the last point and rests there.
+        Host.Wait(7);
+        Assert.Equal(new[] { 3, 9 }, raised);
+    }
+
+    [Fact]
+    public void ALoopingPathRaisesEachPointOnceALap()
+    {
+        var raised = new System.Collections.Generic.List<int>();
+        Path.TimerEvent += id => raised.Add(id);
+        Path.LoopFlag = true;
+        Path.TimerPointArray[3].Flag = true;
+        Path.TimerPointArray[8].Flag = true;
+        Host.Wait(10.5f);
+        Assert.Equal(new[] { 3, 8 }, raised);
+        Host.Wait(3);
+        Assert.Equal(new[] { 3, 8, 3 }, raised);
     }
 
     [Fact]

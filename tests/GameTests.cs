@@ -96,6 +96,21 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void ADrawOfExactlyOneLandsTheRodsBiggestFish()
+    {
+        Data.selectedRodId = 1;
+        Data.selectedHookId = 1;
+        Play();
+        Cast();
+        WaitForBite();
+        // This seed's first value is 1, past the second rod's chances as float sums them.
+        Random.InitState(24917099);
+        Game.StopFishing(true);
+        Assert.True(Shown("Popup1"));
+        Assert.Equal("Carp", TextOf("FishName"));
+    }
+
+    [Fact]
     public void TensionLeavingTheBandTurnsItRedAndEitherEndLosesTheFish()
     {
         Play();
@@ -360,6 +375,8 @@ public class GameTests : SceneTest
         Assert.False(Shown("CatchButton"));
         Host.Wait(3);
         SliderController slides = Host.Find<SliderController>();
+        // Below the canvas's middle, each try's text still rises from where it appears.
+        slides.transform.localPosition = new Vector3(0, -200, 0);
         for (int i = 0; i < 3; i++)
         {
             bool good = zones[System.Math.Min(8, Mathf.FloorToInt(slides.slider.value * 9))].color.g == 1;
@@ -367,6 +384,8 @@ public class GameTests : SceneTest
             Click("CatchButton");
             Assert.Equal(good ? before + 1 : before, slides.goodTries);
             Host.Wait(0.3f);
+            Assert.All(slides.SlidesGO.GetComponentsInChildren<Text>().Where(t => t.name == "SlidesInfoText(Clone)"),
+                t => Assert.InRange(t.transform.localPosition.y, 29, 91));
         }
         Assert.Equal(3, slides.goodTries + slides.badTries);
         Assert.False(Shown("SlidesPanel"));

@@ -180,9 +180,10 @@ namespace ZalnoRix {
 
 		public void Play(){
 
-			// Play only restarts the timer; Update does not move anything until Start has set
-			// ProgramRun.
+			// Play only restarts the timer and its ending; Update does not move anything until
+			// Start has set ProgramRun.
 			PlayingFlag = true;
+			EndingFlag = false;
 
 			if (ManualTimerEnableFlag==false){
 
@@ -324,16 +325,16 @@ namespace ZalnoRix {
 				
 					Timer += Time.deltaTime / PlayTime;
 					
-					// Looping subtracts one so overshoot carries into the next lap; EndingFlag is
-					// set on either path and is never cleared here.
+					// Looping subtracts one so overshoot carries into the next lap; only a play
+					// that stops at the end sets EndingFlag, and Play clears it.
 					if (Timer >= 1){
 						
 						if (LoopFlag){
 							Timer --;
 						}else{
 							Timer = 1;
+							EndingFlag = true;
 						}
-						EndingFlag = true;
 					}
 					
 				}else{
@@ -541,17 +542,20 @@ namespace ZalnoRix {
                 // Events are checked only when a handler is attached; OldTimer is still updated
                 // every frame.
                 if (TimerEvent != null){
+                    // A running timer only goes back when a loop wraps: it then goes on past one
+                    // and from zero to timercopy.
+                    bool wrapped = ProgramRun && timercopy < OldTimer;
                     for (int a = 0; a < TimerPointArray.Length; a++){
                         if (TimerPointArray[a].Flag){
                             float timerpoint = TimerPointArray[a].Time;
 
-                            // An event fires when the timer crosses a point in either direction;
-                            // landing exactly on it can satisfy both tests and fire twice.
-                            if (OldTimer <= timerpoint && timercopy >= timerpoint){
+                            // An event fires once when the timer reaches a point from either
+                            // side; a timer resting on it, or starting on it, fires nothing.
+                            if (wrapped ? (OldTimer < timerpoint || timercopy >= timerpoint) : (OldTimer < timerpoint && timercopy >= timerpoint)){
                                 TimerEvent(a);
                             }
 
-                            if (OldTimer >= timerpoint && timercopy <= timerpoint){
+                            if (!wrapped && OldTimer > timerpoint && timercopy <= timerpoint){
                                 TimerEvent(a);
                             }
                         }
