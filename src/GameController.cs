@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameController : MonoBehaviour
 {
     //инстанция
-    public static GameController insctance;
+    public static GameController instance;
 
     //полезные штучки
     GameObject rod;
@@ -87,7 +87,7 @@ public class GameController : MonoBehaviour
 
     void Awake()
     {
-        insctance = this;
+        instance = this;
     }
 
     void Start()
@@ -198,7 +198,7 @@ public class GameController : MonoBehaviour
 
     void Casting()
     {
-        insctance.gameMenu.SetFishingButtonText("Throw");
+        instance.gameMenu.SetFishingButtonText("Throw");
         player.bobberController.SetTextMesh(string.Empty);
         startFishingSlider.Casting();
 
@@ -206,7 +206,7 @@ public class GameController : MonoBehaviour
 
     public void EndCasting(bool isNiceCasting)
     {
-        insctance.gameMenu.SetFishingButtonText(string.Empty);
+        instance.gameMenu.SetFishingButtonText(string.Empty);
         isCast = true;
         this.isNiceCasting = isNiceCasting;
         player.StartFishing();

@@ -225,9 +225,9 @@ public class GameMenuController : MonoBehaviour
     {
         WaitForSeconds time = new WaitForSeconds(0.4f);
 
-        while (GameController.insctance.swipeShowNow)
+        while (GameController.instance.swipeShowNow)
         {
-            GameController.insctance.player.bobberController.Emit(GameController.insctance.player.bobberTransform.position);
+            GameController.instance.player.bobberController.Emit(GameController.instance.player.bobberTransform.position);
             yield return time;
         }
     }
@@ -236,15 +236,15 @@ public class GameMenuController : MonoBehaviour
     {
         // Only the first answer to a prompt counts; later swipes fall through while no prompt is
         // shown.
-        if (GameController.insctance.swipeShowNow)
+        if (GameController.instance.swipeShowNow)
         {
-            GameController.insctance.swipeShowNow = false;
+            GameController.instance.swipeShowNow = false;
             if (!isRightSwipe)
             {
                 ShowWrongSwipeText();
-                GameController.insctance.SetBobberAtStartPositionAgain();
+                GameController.instance.SetBobberAtStartPositionAgain();
             }
-            else if (!GameController.insctance.endSwipe)
+            else if (!GameController.instance.endSwipe)
             {
                 ShowExcellentSwipeText();
             }

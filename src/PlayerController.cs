@@ -306,9 +306,9 @@ public class PlayerController : MonoBehaviour {
             // the bite that it left pending do not follow.
             CancelInvoke("BobberShot");
             CancelInvoke("MoveCameraToFish");
-            GameController.insctance.CancelInvoke("SetFishPesk");
+            GameController.instance.CancelInvoke("SetFishPesk");
 
-            GameController.insctance.gameMenu.SetFishingButtonText("Start");
+            GameController.instance.gameMenu.SetFishingButtonText("Start");
 
             // Reel-in plays at half speed; DestroyJoint restores 1 after 3 s of scaled time.
             TimeScaleController.instance.SetTempTimeScale(0.5f);
@@ -397,7 +397,7 @@ public class PlayerController : MonoBehaviour {
         bobberRigidbody.drag = 0;
         TimeScaleController.instance.SetTempTimeScale(1f);
         TimeScaleController.instance.ApplyTempTimeScale();
-        GameController.insctance.isCast = false;
+        GameController.instance.isCast = false;
     }
 
     public void ShakeBobber()
@@ -470,7 +470,7 @@ public class PlayerController : MonoBehaviour {
 
     public void TurnBobber()
     {
-        bobberTransform.position -= transform.right* GameController.insctance.gameMenu.swipeTurn * 0.01f;
+        bobberTransform.position -= transform.right* GameController.instance.gameMenu.swipeTurn * 0.01f;
         bobberController.EmitMove(bobberTransform.position);
     }
 

@@ -46,7 +46,7 @@ public class StartFishingSliderController : MonoBehaviour {
         // centred units as targetPos.
         if (slider.value * sliderWidth - sliderWidth / 2f > targetPos.x - targetWidth / 2f && slider.value * sliderWidth - sliderWidth / 2f < targetPos.x + targetWidth / 2f)
         {
-            GameController.insctance.gameMenu.ShowPerfectThrowText();
+            GameController.instance.gameMenu.ShowPerfectThrowText();
             return true;
         }
         return false;
@@ -87,7 +87,7 @@ public class StartFishingSliderController : MonoBehaviour {
     {
         sliderGO.SetActive(false);
         // A second Casting call ends the cast and reports whether the press hit the target.
-        GameController.insctance.EndCasting(CheckIsInTarget());
+        GameController.instance.EndCasting(CheckIsInTarget());
         Invoke("StartReelAudio", 1);
     }
 

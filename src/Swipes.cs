@@ -37,7 +37,7 @@ public class Swipes : MonoBehaviour {
         {
             swipes[id].SetActive(false);
             if (swipeTurn == id)
-                GameController.insctance.gameMenu.StopShowSwipe(false);
+                GameController.instance.gameMenu.StopShowSwipe(false);
         }
     }
 
@@ -58,21 +58,21 @@ public class Swipes : MonoBehaviour {
 
     public void CheckSwipe(int id)
     {
-        if (GameController.insctance.swipeShowNow)
+        if (GameController.instance.swipeShowNow)
         {
             // swipeTurn is -1 until a swipe has been shown, so swipeShowNow must not be true
             // before then.
             swipes[swipeTurn].SetActive(false);
             if (id == swipeTurn)
             {
-                GameController.insctance.gameMenu.StopShowSwipe(true);
+                GameController.instance.gameMenu.StopShowSwipe(true);
                 // A correct swipe on the final swipe ends the fishing as a catch.
-                if(GameController.insctance.endSwipe)
-                    GameController.insctance.StopFishing(true);
+                if(GameController.instance.endSwipe)
+                    GameController.instance.StopFishing(true);
             }
             else
             {
-                GameController.insctance.gameMenu.StopShowSwipe(false);
+                GameController.instance.gameMenu.StopShowSwipe(false);
             }
         }
     }

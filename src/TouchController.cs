@@ -62,7 +62,7 @@ public class TouchController : MonoBehaviour
             startTouchPosition = Input.mousePosition;
             timer = 0;
         }
-        else if (Input.GetMouseButtonUp(0) && Time.timeScale > 0 && GameController.insctance.swipeShowNow)
+        else if (Input.GetMouseButtonUp(0) && Time.timeScale > 0 && GameController.instance.swipeShowNow)
         {
             // Releases during pause (timeScale 0) or while swipeShowNow is false are ignored and
             // leave isDown set.

@@ -73,7 +73,7 @@ public abstract class SceneTest : EngineTest
         Host.Start(prefsPath);
     }
 
-    protected static GameController Game => GameController.insctance;
+    protected static GameController Game => GameController.instance;
     protected static PlayerData Data => PlayerData.instance;
 
     protected static bool Shown(string name) => Host.Find(name) != null;
