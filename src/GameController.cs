@@ -407,7 +407,7 @@ public class GameController : MonoBehaviour
 
             // Length of a 2D array is rows times columns, so this loop bound assumes the chance
             // table has exactly 8 rows.
-            for (int i = 0; i < chanceToFish.Length / ((float)8); i++)
+            for (int i = 0; i < chanceToFish.Length / 8f; i++)
             {
                 // Walks the cumulative chances for this level; a drawn value past the row's sum
                 // (float rounding, or a value of 1) falls to the last fish with a chance.
@@ -569,26 +569,26 @@ public class GameController : MonoBehaviour
 
             gameMenu.ActivateNextLevelButton();
 
-            int num = Data.selectedLevelId;
+            int levelId = Data.selectedLevelId;
             // Levels 6 to 30 add a bonus in bands of five ids; levels 0 to 5 and above 30 get
             // none.
-            if (num > 5 && num < 11)
+            if (levelId > 5 && levelId < 11)
             {
                 reward += 50;
             }
-            else if (num > 10 && num < 16)
+            else if (levelId > 10 && levelId < 16)
             {
                 reward += 70;
             }
-            else if (num > 15 && num < 21)
+            else if (levelId > 15 && levelId < 21)
             {
                 reward += 90;
             }
-            else if (num > 20 && num < 26)
+            else if (levelId > 20 && levelId < 26)
             {
                 reward += 120;
             }
-            else if (num > 25 && num < 31)
+            else if (levelId > 25 && levelId < 31)
             {
                 reward += 150;
             }
