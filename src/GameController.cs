@@ -442,7 +442,7 @@ public class GameController : MonoBehaviour
         AudioController.PlayJoyAudio();
         gameMenu.ShowPoppupInfo(1);
 
-        AddWidth(fishId);
+        AddWeight(fishId);
         player.SetFish(fishId);
         player.SetActiveLongerLine(true);
     }
@@ -477,7 +477,7 @@ public class GameController : MonoBehaviour
     Fish curFish;
     float curFishWeight;
     float curDeltaFishWeight;
-    void AddWidth(int fishId)
+    void AddWeight(int fishId)
     {
         curFish = FishData.instance.Fishes[fishId];
 
@@ -532,9 +532,9 @@ public class GameController : MonoBehaviour
     int GetCurrentReward(int place)
     {
         int reward = 0;
-        // Despite the name, only places 1 to 3 set this; any other place gets the fourth reward
-        // and no level unlock.
-        bool isFirstFourPlace = true;
+        // Only places 1 to 3 keep this; any other place gets the fourth reward and no level
+        // unlock.
+        bool isFirstThreePlace = true;
 
         switch (place)
         {
@@ -548,12 +548,12 @@ public class GameController : MonoBehaviour
                 reward = defaultRewardsFromPlaces[2];
                 break;
             default:
-                isFirstFourPlace = false;
+                isFirstThreePlace = false;
                 reward = defaultRewardsFromPlaces[3];
                 break;
         }
 
-        if (isFirstFourPlace)
+        if (isFirstThreePlace)
         {
             if (Data.selectedLevelId == 0 || Data.selectedLevelId == 2 || Data.selectedLevelId == 4)
             {
