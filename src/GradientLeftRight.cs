@@ -27,29 +27,29 @@ public class GradientLeftRight : BaseMeshEffect
         List<UIVertex> vertices = new List<UIVertex>();
         helper.GetUIVertexStream(vertices);
 
-        float bottomX = vertices[0].position.x;
-        float topX = vertices[0].position.x;
+        float leftX = vertices[0].position.x;
+        float rightX = vertices[0].position.x;
         for (int i = 1; i < vertices.Count; i++)
         {
             float x = vertices[i].position.x;
-            if (x > topX)
+            if (x > rightX)
             {
-                topX = x;
+                rightX = x;
             }
-            else if (x < bottomX)
+            else if (x < leftX)
             {
-                bottomX = x;
+                leftX = x;
             }
         }
 
-        var width = topX - bottomX;
+        var width = rightX - leftX;
         UIVertex vertex = new UIVertex();
         for (int i = 0; i < helper.currentVertCount; i++)
         {
             helper.PopulateUIVertex(ref vertex, i);
             // t is 0 at the left edge and 1 at the right; with left 0 and right 200, a vertex at x
             // 50 is a quarter of the way to rightColor.
-            vertex.color = Color32.Lerp(leftColor, rightColor, (vertex.position.x - bottomX) / width);
+            vertex.color = Color32.Lerp(leftColor, rightColor, (vertex.position.x - leftX) / width);
             helper.SetUIVertex(vertex, i);
         }
     }
