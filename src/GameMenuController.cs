@@ -116,20 +116,20 @@ public class GameMenuController : MonoBehaviour
     public void ShowPoppupInfo(int idOfPoppup)
     {
         poppupTextGOs[idOfPoppup].SetActive(true);
-        StartCoroutine(DeactivePoppupInfoInfo(idOfPoppup));
+        StartCoroutine(DeactivePoppupInfo(idOfPoppup));
     }
 
     public void ShowPoppupInfo(int idOfPoppup, float duration)
     {
         poppupTextGOs[idOfPoppup].SetActive(true);
-        StartCoroutine(DeactivePoppupInfoInfo(idOfPoppup, duration));
+        StartCoroutine(DeactivePoppupInfo(idOfPoppup, duration));
     }
 
     /// <summary>
     /// Popups hide themselves after 2.5 seconds unless a shorter duration is given; calling again
     /// before that starts a second timer for the same popup.
     /// </summary>
-    IEnumerator DeactivePoppupInfoInfo(int id, float t = 2.5f)
+    IEnumerator DeactivePoppupInfo(int id, float t = 2.5f)
     {
         WaitForSeconds time = new WaitForSeconds(t);
         yield return time;
