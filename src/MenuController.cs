@@ -19,7 +19,7 @@ public class MenuController : MonoBehaviour
     public int countBoughtRods;
 
     private PlayerData Data;
-    private System.Action _moveToLeft;
+    private System.Action _emptyMove;
     public System.Action MoveToLeft, MoveToRight;
 
     public Button[] MissionButtons;
@@ -37,9 +37,9 @@ public class MenuController : MonoBehaviour
     {
         // The empty starting delegate keeps MoveToLeft and MoveToRight non-null when Update
         // invokes them.
-        _moveToLeft = () => { };
-        MoveToLeft = _moveToLeft;
-        MoveToRight = _moveToLeft;
+        _emptyMove = () => { };
+        MoveToLeft = _emptyMove;
+        MoveToRight = _emptyMove;
 
         MoveToLeft += () =>
         {
